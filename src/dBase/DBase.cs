@@ -156,8 +156,8 @@ namespace dBase
             public void loadRow(System.IO.BinaryReader inStream, List<Field> fieldlist)
             {
                 // Field widths must add up to recsize minus the flag byte; any type code without a
-                // case here, including 'M', reads no bytes, so every later field and record is
-                // read from the wrong offset.
+                // case here reads no bytes, so every later field and record is read from the wrong
+                // offset. 'M' reads its block number and adds nothing, as no .dbt is opened.
                 foreach (Field f in fieldlist)
                 {
                     switch (f.typ)
@@ -229,6 +229,7 @@ namespace dBase
                             attribs.Add(name.Clone());
                             break;
                         case 'M':
+                            dummy = inStream.ReadBytes(f.size);
                             break;
                     }
                 }

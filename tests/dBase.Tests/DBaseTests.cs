@@ -56,13 +56,14 @@ namespace dBase.Tests
                     new object[] { "AGE", 'N', 3, 0 },
                     new object[] { "PRICE", 'N', 7, 2 },
                     new object[] { "OK", 'L', 1, 0 },
+                    new object[] { "NOTE", 'M', 10, 0 },
                     new object[] { "BORN", 'D', 8, 0 },
                 },
                 new[]
                 {
-                    " M\u00fcller     42" + "1234.50" + "T" + "19800115",
-                    "*Gel\u00f6scht    7" + "   1.00" + "F" + "19990101",
-                    " Schmidt    -5" + "  -0.25" + "N" + "20011231",
+                    " M\u00fcller     42" + "1234.50" + "T" + "         1" + "19800115",
+                    "*Gel\u00f6scht    7" + "   1.00" + "F" + "         2" + "19990101",
+                    " Schmidt    -5" + "  -0.25" + "N" + "          " + "20011231",
                 });
             try
             {
@@ -70,11 +71,12 @@ namespace dBase.Tests
                 string nl = Environment.NewLine;
 
                 Assert.Contains("Id: 3\r\nDatum: 126.12.13\r\nAnz-Datens\u00e4tze: 3\r\n" +
-                    "Headersize: 193\r\nL\u00e4nge eines Datensatzes: 30", s);
+                    "Headersize: 225\r\nL\u00e4nge eines Datensatzes: 40", s);
                 Assert.Contains("fieldname: NAME\r\nTyp: C\r\nsize: 10\r\nnk: 0\r\n", s);
                 Assert.Contains("fieldname: AGE\r\nTyp: I\r\nsize: 3\r\nnk: 0\r\n", s);
                 Assert.Contains("fieldname: PRICE\r\nTyp: F\r\nsize: 7\r\nnk: 2\r\n", s);
                 Assert.Contains("fieldname: OK\r\nTyp: L\r\n", s);
+                Assert.Contains("fieldname: NOTE\r\nTyp: M\r\nsize: 10\r\n", s);
                 Assert.Contains("fieldname: BORN\r\nTyp: D\r\n", s);
                 Assert.Contains("anzDatensaetze:2" + nl +
                     "M\u00fcller     42     1234.50     True     19800115     " + nl +
