@@ -248,9 +248,7 @@ namespace dBase
                     else
                     {
                         help = (string)rk.GetValue(KeyName).ToString();
-                        // Parsed as unsigned and cast, so a negative text fails and a value above
-                        // long.MaxValue wraps to a negative number.
-                        result = (long)Convert.ToUInt64(help);
+                        result = Convert.ToInt64(help);
                     }
                 }
                 return result;
@@ -378,8 +376,8 @@ namespace dBase
         }
 
         /// <summary>
-        /// The ulong is written as a 32-bit DWord, so only values that fit in 32 bits can be stored
-        /// this way; ReadRegULong reads it back through its text form.
+        /// The ulong is written as a 64-bit QWord, so values up to long.MaxValue can be stored this
+        /// way; ReadRegULong reads it back through its text form.
         /// </summary>
         public static bool WriteRegULong(string root, string KeyName, ulong Value)
         {
@@ -392,7 +390,7 @@ namespace dBase
                 }
                 else
                 {
-                    setting.SetValue(KeyName, Value, RegistryValueKind.DWord);
+                    setting.SetValue(KeyName, Value, RegistryValueKind.QWord);
                     return true;
                 }
             }

@@ -55,7 +55,7 @@ namespace dBase
             public override string ToString()
             {
                 return "Id: " + id.ToString() + "\r\n" +
-                    "Datum: " + jahr.ToString() + "." + monat.ToString() + "." + tag.ToString() + "\r\n" +
+                    "Datum: " + (1900 + jahr).ToString() + "." + monat.ToString() + "." + tag.ToString() + "\r\n" +
                     "Anz-Datensätze: " + anzrec.ToString() + "\r\n" +
                     "Headersize: " + headersize.ToString() + "\r\n" +
                     "Länge eines Datensatzes: " + recsize.ToString();
@@ -181,11 +181,11 @@ namespace dBase
                                 sb.Append(((char)dummy[i]).ToString());
                             }
                             string h1 = sb.ToString();
-                            int i2;
-                            // The raw text including padding spaces is passed to int.TryParse,
+                            long i2;
+                            // The raw text including padding spaces is passed to long.TryParse,
                             // which accepts surrounding blanks; blank or too large values become
                             // 0.
-                            if (int.TryParse(h1, out i2))
+                            if (long.TryParse(h1, out i2))
                                 attribs.Add(i2);
                             else
                                 attribs.Add(0);
@@ -212,8 +212,8 @@ namespace dBase
                         case 'L':
                             dummy = inStream.ReadBytes(f.size);
                             string flag = Encoding.ASCII.GetString(dummy).Trim();
-                            // Only these exact texts count as true; "t", "Y" or "?" give false.
-                            if (flag.Equals("T")|| flag.Equals("True") || flag.Equals("Wahr"))
+                            // Only these exact texts count as true; "F", "N" or "?" give false.
+                            if (flag.Equals("T") || flag.Equals("t") || flag.Equals("Y") || flag.Equals("y") || flag.Equals("True") || flag.Equals("Wahr"))
                                 attribs.Add(true);
                             else attribs.Add(false);
                             break;
@@ -247,7 +247,7 @@ namespace dBase
             try
             {
                 Dbheader3 header = new Dbheader3();
-                fs = new System.IO.FileStream(filename, System.IO.FileMode.Open);
+                fs = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 br = new System.IO.BinaryReader(fs);
                 header.load1(br);
                  
@@ -258,7 +258,7 @@ namespace dBase
                 List<Field> fieldlist = new List<Field>();
                 // Descriptors are read until the byte after one is 13, the end marker; otherwise
                 // the stream steps back one byte so that byte starts the next descriptor.
-                // headersize is not used to find the data.
+                // The records start at headersize.
                 while (true)
                 {
                     Field field = new Field();
@@ -285,10 +285,11 @@ namespace dBase
                     sb.AppendLine(f.ToString());
                 }
 
-                // Each record starts with a flag byte: 26 ends the data, '*' marks a deleted
-                // record. A deleted record is still read in full to keep the stream aligned, then
-                // dropped.
-                while (true)
+                fs.Seek(header.headersize, System.IO.SeekOrigin.Begin);
+                // Each record starts with a flag byte: 26 or the end of the file ends the data,
+                // '*' marks a deleted record. A deleted record is still read in full to keep the
+                // stream aligned, then dropped.
+                while (fs.Position < fs.Length)
                 {
                     byte rsi = br.ReadByte();
                     if (rsi == 26) break;

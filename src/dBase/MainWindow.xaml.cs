@@ -27,7 +27,7 @@ namespace dBase
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Filter = "dBase (*.dbf)|*.dbf|Alle Dateien (*.*)|*.*"; // Filter files by extension            
             openFileDialog.FilterIndex = 1;
-            openFileDialog.DefaultExt = ".shp";
+            openFileDialog.DefaultExt = ".dbf";
             openFileDialog.InitialDirectory = Basis.getProgPath();
             openFileDialog.Multiselect = false;
             openFileDialog.RestoreDirectory = true;

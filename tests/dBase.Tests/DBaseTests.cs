@@ -67,10 +67,13 @@ namespace dBase.Tests
                 });
             try
             {
-                string s = new DBase().readdBaseFile2String(path);
+                string s;
+                // Ein anderes Programm hält die Datei nur lesend offen.
+                using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+                    s = new DBase().readdBaseFile2String(path);
                 string nl = Environment.NewLine;
 
-                Assert.Contains("Id: 3\r\nDatum: 126.12.13\r\nAnz-Datens\u00e4tze: 3\r\n" +
+                Assert.Contains("Id: 3\r\nDatum: 2026.12.13\r\nAnz-Datens\u00e4tze: 3\r\n" +
                     "Headersize: 225\r\nL\u00e4nge eines Datensatzes: 40", s);
                 Assert.Contains("fieldname: NAME\r\nTyp: C\r\nsize: 10\r\nnk: 0\r\n", s);
                 Assert.Contains("fieldname: AGE\r\nTyp: I\r\nsize: 3\r\nnk: 0\r\n", s);
