@@ -37,7 +37,7 @@ namespace dBase
                 headersize = 0;
                 recsize = 0;
             }
-            public void load1(System.IO.BinaryReader inStream)
+            public void load(System.IO.BinaryReader inStream)
             {
                 id = inStream.ReadByte();
                 jahr = inStream.ReadByte();
@@ -88,13 +88,13 @@ namespace dBase
             public void load(System.IO.BinaryReader inStream)
             {
                 //32 Bytes
-                byte[] dummy = new byte[11];
-                dummy = inStream.ReadBytes(11);
+                byte[] namebytes = new byte[11];
+                namebytes = inStream.ReadBytes(11);
                 fieldname = "";
                 sb.Clear();
                 // The name stops at the first zero byte; each byte is mapped straight to a char,
                 // so only ASCII names come out as written.
-                foreach (byte b in dummy)
+                foreach (byte b in namebytes)
                 {
                     if (b == 0) break;
                     char c = (char)b;
@@ -133,7 +133,7 @@ namespace dBase
         private class Row
         {
             StringBuilder sb = new StringBuilder();
-            byte[] dummy = new byte[255];
+            byte[] fieldbytes = new byte[255];
 
             public List<Object> attribs = new List<object>();
             public Row()
@@ -164,38 +164,38 @@ namespace dBase
                     {
                         case 'C':
                             string name;
-                            dummy = inStream.ReadBytes(f.size);
+                            fieldbytes = inStream.ReadBytes(f.size);
                             sb.Clear();
                             for(int i=0;i<f.size;i++)
                             {
-                                sb.Append(((char)dummy[i]).ToString());
+                                sb.Append(((char)fieldbytes[i]).ToString());
                             }
                              name = sb.ToString();
                             attribs.Add(name.Trim().Clone());
                             break;
                         case 'I':
-                            dummy = inStream.ReadBytes(f.size);
+                            fieldbytes = inStream.ReadBytes(f.size);
                             sb.Clear();
                             for (int i = 0; i < f.size; i++)
                             {
-                                sb.Append(((char)dummy[i]).ToString());
+                                sb.Append(((char)fieldbytes[i]).ToString());
                             }
-                            string h1 = sb.ToString();
-                            long i2;
+                            string intText = sb.ToString();
+                            long intValue;
                             // The raw text including padding spaces is passed to long.TryParse,
                             // which accepts surrounding blanks; blank or too large values become
                             // 0.
-                            if (long.TryParse(h1, out i2))
-                                attribs.Add(i2);
+                            if (long.TryParse(intText, out intValue))
+                                attribs.Add(intValue);
                             else
                                 attribs.Add(0);
                             break;
                         case 'F':
-                            dummy = inStream.ReadBytes(f.size);
+                            fieldbytes = inStream.ReadBytes(f.size);
                             sb.Clear();
                             for (int i = 0; i < f.size; i++)
                             {
-                                sb.Append(((char)dummy[i]).ToString());
+                                sb.Append(((char)fieldbytes[i]).ToString());
                             }
                             string h = sb.ToString().Trim();
                             decimal d;
@@ -210,8 +210,8 @@ namespace dBase
 
                             break;
                         case 'L':
-                            dummy = inStream.ReadBytes(f.size);
-                            string flag = Encoding.ASCII.GetString(dummy).Trim();
+                            fieldbytes = inStream.ReadBytes(f.size);
+                            string flag = Encoding.ASCII.GetString(fieldbytes).Trim();
                             // Only these exact texts count as true; "F", "N" or "?" give false.
                             if (flag.Equals("T") || flag.Equals("t") || flag.Equals("Y") || flag.Equals("y") || flag.Equals("True") || flag.Equals("Wahr"))
                                 attribs.Add(true);
@@ -219,17 +219,17 @@ namespace dBase
                             break;
                         // The date is kept as its raw text without trimming or conversion.
                         case 'D':
-                            dummy = inStream.ReadBytes(f.size);
+                            fieldbytes = inStream.ReadBytes(f.size);
                             sb.Clear();
                             for (int i = 0; i < f.size; i++)
                             {
-                                sb.Append(((char)dummy[i]).ToString());
+                                sb.Append(((char)fieldbytes[i]).ToString());
                             }
                             name = sb.ToString();
                             attribs.Add(name.Clone());
                             break;
                         case 'M':
-                            dummy = inStream.ReadBytes(f.size);
+                            fieldbytes = inStream.ReadBytes(f.size);
                             break;
                     }
                 }
@@ -249,7 +249,7 @@ namespace dBase
                 Dbheader3 header = new Dbheader3();
                 fs = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 br = new System.IO.BinaryReader(fs);
-                header.load1(br);
+                header.load(br);
                  
                 sb.AppendLine("Header: ");
                 sb.AppendLine(header.ToString());
@@ -266,7 +266,7 @@ namespace dBase
                     field.load(br);
                     string s = field.fieldname;
                     fieldlist.Add(field);
-                    long pos1 = fs.Position;
+                    long pos = fs.Position;
                     byte b = br.ReadByte();
                     if(b==13)
                     {
@@ -274,7 +274,7 @@ namespace dBase
                     }
                     else
                     {
-                        fs.Seek(pos1, System.IO.SeekOrigin.Begin);
+                        fs.Seek(pos, System.IO.SeekOrigin.Begin);
                     }
                 }
 
@@ -291,12 +291,12 @@ namespace dBase
                 // stream aligned, then dropped.
                 while (fs.Position < fs.Length)
                 {
-                    byte rsi = br.ReadByte();
-                    if (rsi == 26) break;
+                    byte loeschkennung = br.ReadByte();
+                    if (loeschkennung == 26) break;
                     
                     Row currentrow = new Row();
                     currentrow.loadRow(br, fieldlist);
-                    if (rsi != '*')rowlist.Add(currentrow);
+                    if (loeschkennung != '*')rowlist.Add(currentrow);
                 }
                 int anz = rowlist.Count;
                 sb.AppendLine("anzDatensaetze:" + anz.ToString());
