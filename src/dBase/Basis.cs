@@ -189,13 +189,11 @@ namespace dBase
         /// <returns></returns>
         public static MessageBoxResult readYesNoCancel(string message, string title)
         {
-            MessageBoxResult m = MessageBox.Show(message, title, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
-            return m;
+            return MessageBox.Show(message, title, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
         }
         public static bool readYesNo(string message, string title)
         {
-            MessageBoxResult m = MessageBox.Show(message, title, MessageBoxButton.YesNo, MessageBoxImage.Question);
-            return (m == MessageBoxResult.Yes);
+            return (MessageBox.Show(message, title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes);
         }
         /// <summary>
         /// liest Schlüssel aus der Registry
@@ -218,7 +216,7 @@ namespace dBase
                     if (rk.GetValue(KeyName) == null) result = "";
                     else
                     {
-                        result = (string)rk.GetValue(KeyName).ToString();
+                        result = rk.GetValue(KeyName).ToString();
                     }
                 }
                 return result;
@@ -247,7 +245,7 @@ namespace dBase
                     if (rk.GetValue(KeyName) == null) result = 0;
                     else
                     {
-                        help = (string)rk.GetValue(KeyName).ToString();
+                        help = rk.GetValue(KeyName).ToString();
                         result = Convert.ToInt64(help);
                     }
                 }
@@ -277,7 +275,7 @@ namespace dBase
                     if (rk.GetValue(KeyName) == null) result = 0;
                     else
                     {
-                        help = (string)rk.GetValue(KeyName).ToString();
+                        help = rk.GetValue(KeyName).ToString();
                         result = Convert.ToInt32(help);
                     }
                 }
@@ -306,7 +304,7 @@ namespace dBase
                     if (rk.GetValue(KeyName) == null) result = 0;
                     else
                     {
-                        help = (string)rk.GetValue(KeyName).ToString();
+                        help = rk.GetValue(KeyName).ToString();
                         result = Convert.ToUInt64(help);
                     }
                 }
@@ -335,7 +333,7 @@ namespace dBase
                     if (rk.GetValue(KeyName) == null) result = 0;
                     else
                     {
-                        help = (string)rk.GetValue(KeyName).ToString();
+                        help = rk.GetValue(KeyName).ToString();
                         // Parsing uses the current culture, matching WriteRegDouble, which stores
                         // Value.ToString() in the current culture; a value written under another
                         // decimal separator may fail or parse differently.

@@ -28,7 +28,6 @@ namespace dBase
 
             public Dbheader3()
             {
-                // short form
                 id = 0;
                 jahr = 0;
                 tag = 0;
@@ -88,8 +87,7 @@ namespace dBase
             public void load(System.IO.BinaryReader inStream)
             {
                 //32 Bytes
-                byte[] namebytes = new byte[11];
-                namebytes = inStream.ReadBytes(11);
+                byte[] namebytes = inStream.ReadBytes(11);
                 fieldname = "";
                 sb.Clear();
                 // The name stops at the first zero byte; each byte is mapped straight to a char,
@@ -101,12 +99,11 @@ namespace dBase
                     sb.Append(c.ToString());
                 }
                 fieldname = sb.ToString();
-                int len = fieldname.Length;
 
                 typ = (char)inStream.ReadByte();
                 fieldadr = inStream.ReadUInt32();
-                size = (byte)inStream.ReadByte();
-                nk = (byte)inStream.ReadByte();
+                size = inStream.ReadByte();
+                nk = inStream.ReadByte();
                 // Numeric fields are split by decimal count: nk 0 becomes 'I' and is parsed as
                 // int, otherwise 'F' and is parsed as decimal. loadRow knows only these derived
                 // codes, not 'N'.
@@ -171,7 +168,7 @@ namespace dBase
                                 sb.Append(((char)fieldbytes[i]).ToString());
                             }
                              name = sb.ToString();
-                            attribs.Add(name.Trim().Clone());
+                            attribs.Add(name.Trim());
                             break;
                         case 'I':
                             fieldbytes = inStream.ReadBytes(f.size);
@@ -226,7 +223,7 @@ namespace dBase
                                 sb.Append(((char)fieldbytes[i]).ToString());
                             }
                             name = sb.ToString();
-                            attribs.Add(name.Clone());
+                            attribs.Add(name);
                             break;
                         case 'M':
                             fieldbytes = inStream.ReadBytes(f.size);
@@ -264,7 +261,6 @@ namespace dBase
                     Field field = new Field();
                     
                     field.load(br);
-                    string s = field.fieldname;
                     fieldlist.Add(field);
                     long pos = fs.Position;
                     byte b = br.ReadByte();
@@ -298,8 +294,7 @@ namespace dBase
                     currentrow.loadRow(br, fieldlist);
                     if (loeschkennung != '*')rowlist.Add(currentrow);
                 }
-                int anz = rowlist.Count;
-                sb.AppendLine("anzDatensaetze:" + anz.ToString());
+                sb.AppendLine("anzDatensaetze:" + rowlist.Count.ToString());
                 foreach(Row currentrow in rowlist)
                 {
                     currentrow.printFields(sb);

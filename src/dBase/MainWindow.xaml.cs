@@ -50,8 +50,7 @@ namespace dBase
         private void loadFile(string filename)
         {
             DBase db = new DBase();
-            string s = db.readdBaseFile2String(filename);
-            editor.Text = s;
+            editor.Text = db.readdBaseFile2String(filename);
            
 
         }
